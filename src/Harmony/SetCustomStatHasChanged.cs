@@ -1,0 +1,19 @@
+using HarmonyLib;
+
+namespace Harmony
+{
+    [HarmonyPatch(typeof(XUiC_HUDStatBar))]
+    [HarmonyPatch("hasChanged")]
+    public class SetCustomStatHasChanged
+    {
+        public static void Postfix(XUiC_HUDStatBar __instance, ref bool __result)
+        {
+            switch (__instance.statType)
+            {
+                case HUDStatTypes.CustomStatBar:
+                    __result = true;
+                    break;
+            }
+        }
+    }
+}

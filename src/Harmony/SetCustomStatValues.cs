@@ -1,0 +1,19 @@
+using HarmonyLib;
+
+namespace Harmony
+{
+    [HarmonyPatch(typeof(XUiC_HUDStatBar))]
+    [HarmonyPatch("setStatValues")]
+    public class SetCustomStatValues
+    {
+        public static void Postfix(XUiC_HUDStatBar __instance)
+        {
+            switch (__instance.statType)
+            {
+                case HUDStatTypes.CustomStatBar:
+                    __instance.statGroup = HUDStatGroups.Player;
+                    break;
+            }
+        }
+    }
+}

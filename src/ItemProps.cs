@@ -1,0 +1,4 @@
+public static class ItemProps
+{
+    public static readonly string ElectronicSignature = "ElectronicSignature";
+}

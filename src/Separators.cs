@@ -1,0 +1,5 @@
+public class Separators
+{
+    public const char Comma = ',';
+    public const char Tilde = '~';
+}

@@ -1,0 +1,35 @@
+using System;
+using UnityEngine.Scripting;
+
+[Preserve]
+public class TEFeaturePickup : TEFeatureAbs
+{
+    private float takeDelay = 1f;
+
+    private string itemOverride = string.Empty;
+
+    private float itemOverrideChance = 1f;
+
+    private ILockable lockFeature;
+    private ITileEntityLootable tileEntityLootableFeature;
+
+    public override void Init(TileEntityComposite _parent, TileEntityFeatureData _featureData)
+    {
+        base.Init(_parent, _featureData);
+
+        lockFeature = base.Parent.GetFeature<ILockable>();
+        tileEntityLootableFeature = base.Parent.GetFeature<ITileEntityLootable>();
+
+        DynamicProperties props = _featureData.Props;
+        props.ParseFloat(BlockProps.TakeDelay, out takeDelay);
+        props.ParseString(BlockProps.TakeItemOverride, out itemOverride);
+        props.ParseFloat(BlockProps.TakeItemOverrideChance, out itemOverrideChance);
+    }
+
+    public override void InitBlockActivationCommands(Action<BlockActivationCommand, TileEntityComposite.EBlockCommandOrder, TileEntityFeatureData> _addCallback)
+    {
+        base.InitBlockActivationCommands(_addCallback);
+
+        _addCallback(new BlockActivationCommand("take", "hand", _enabled: true), TileEntityComposite.EBlockCommandOrder.Normal, base.FeatureData);
+    }
+}
