@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
-using Log = LogLibrary.Log;
 
 public static class AudioHelpers
 {

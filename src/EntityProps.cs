@@ -17,4 +17,6 @@ public static class EntityProps
     public static readonly string RotateTransform = "RotateTransform";
 
     public static readonly string CollideWhileDead = "CollideWhileDead";
+
+    public static readonly string TintColor = "TintColor";
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using Assets.DuckType.Jiggle;
 using UnityEngine;
 
 public class EntityRanged : EntityEnemyAnimal
@@ -102,7 +101,7 @@ public class EntityRanged : EntityEnemyAnimal
         }
     }
 
-    public bool Attack(bool _bAttackReleased)
+    public override bool Attack(bool _bAttackReleased)
     {
         // If we are not holding a gun we leave it to default.
         if (!IsHoldingGun())

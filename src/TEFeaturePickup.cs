@@ -32,4 +32,19 @@ public class TEFeaturePickup : TEFeatureAbs
 
         _addCallback(new BlockActivationCommand("take", "hand", _enabled: true), TileEntityComposite.EBlockCommandOrder.Normal, base.FeatureData);
     }
+
+    public override bool OnBlockActivated(string _commandName, WorldBase _world, int _cIdx, Vector3i _blockPos, BlockValue _blockValue, EntityPlayerLocal _player)
+    {
+        if (_commandName != "take" || (lockFeature != null && lockFeature.IsLocked()))
+            return false;
+
+        if (tileEntityLootableFeature != null && (!tileEntityLootableFeature.bTouched || !tileEntityLootableFeature.IsEmpty()))
+        {
+            GameManager.ShowTooltip(_player, Localization.Get("ttEmptyContainerBeforePickup"), string.Empty, "ui_denied");
+            return false;
+        }
+
+        BlockHelpers.TakeItemWithTimer(_cIdx, _blockPos, _blockValue, _player, takeDelay, itemOverride, itemOverrideChance);
+        return true;
+    }
 }

@@ -12,9 +12,9 @@ namespace Harmony
 		public static void Postfix(EntityAlive __instance)
 		{
 			string soundWakeUp = __instance.EntityClass?.Properties.GetString("SoundWakeUp");
-			string[] soundsWakeUp = soundWakeUp.Split(',');
 			if (!string.IsNullOrEmpty(soundWakeUp))
 			{
+				string[] soundsWakeUp = soundWakeUp.Split(',');
 				for (int i = 0; i < soundsWakeUp.Length; i++)
 				{
 						Audio.Manager.Play(__instance, soundsWakeUp[i]);

@@ -14,12 +14,12 @@ namespace Harmony
 		{
 			__instance.EntityClass.Properties.ParseString("SoundWakeUp", out var soundWakeUp);
 
-			string[] soundsWakeUp = soundWakeUp.Split(',');
-
 			if (string.IsNullOrEmpty(soundWakeUp))
 			{
 				return;
 			}
+
+			string[] soundsWakeUp = soundWakeUp.Split(',');
 			if (__instance.Spawned && !__instance.IsSleeping)
 			{
 				if (!__instance.IsDead() && __instance.Health > 0)

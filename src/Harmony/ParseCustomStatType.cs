@@ -10,7 +10,7 @@ namespace Harmony
         {
             if (_name == "custom_stat_type" && EnumUtils.TryParse(_value, out CustomHUDStatTypes value, false))
             {
-                __instance.StatType = value;
+                __instance.StatType = (HUDStatTypes)value;
                 __result = true;
             }
         }

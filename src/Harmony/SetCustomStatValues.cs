@@ -10,7 +10,7 @@ namespace Harmony
         {
             switch (__instance.statType)
             {
-                case HUDStatTypes.CustomStatBar:
+                case (HUDStatTypes)CustomHUDStatTypes.CustomStatBar:
                     __instance.statGroup = HUDStatGroups.Player;
                     break;
             }

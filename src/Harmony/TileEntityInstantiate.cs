@@ -10,10 +10,10 @@ namespace Harmony
         {
             switch (type)
             {
-                case TileEntityType.AOE:
+                case (TileEntityType)200:
                     __result = new TileEntityAOE(_chunk);
                     return false;
-                case TileEntityType.AdvancedSecureDoor:
+                case (TileEntityType)201:
                     __result = new TileEntityAdvancedSecureDoor(_chunk);
                     return false;
             }

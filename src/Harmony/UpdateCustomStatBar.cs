@@ -17,7 +17,7 @@ namespace Harmony
             // Just make the bar appear full. This won't really look all that good for all bar colors.
             switch (__instance.statType)
             {
-                case HUDStatTypes.CustomStatBar:
+                case (HUDStatTypes)CustomHUDStatTypes.CustomStatBar:
                 {
                     var mainSprite =
                         __instance.GetChildById("BarContent")?.ViewComponent as XUiV_Sprite;

@@ -1,0 +1,4 @@
+public enum CustomHUDStatTypes
+{
+    CustomStatBar = 100
+}
