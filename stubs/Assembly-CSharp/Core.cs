@@ -100,7 +100,7 @@ public partial class ConnectionManager : SingletonMonoBehaviour<ConnectionManage
 }
 public partial class GameManager { public static GameManager Instance = new GameObject("GameManager").AddComponent<GameManager>(); public static bool IsDedicatedServer; public World World; }
 public partial class World { public bool IsRemote() => !ConnectionManager.Instance.IsServer; }
-public static class ThreadManager { public static void StartCoroutine(IEnumerator _e) { while (_e.MoveNext()) if (_e.Current is IEnumerator n) StartCoroutine(n); } }
+public static class ThreadManager { public static void StartCoroutine(IEnumerator _e) => MonoBehaviour.RunCoroutine(_e); }
 public static class EnumUtils
 {
     public static T Parse<T>(string _name, bool _ignoreCase = false) where T : struct => (T)Enum.Parse(typeof(T), _name, _ignoreCase);

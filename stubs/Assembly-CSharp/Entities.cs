@@ -1,7 +1,6 @@
 // Stand-in for the game (Assembly-CSharp): entities, entity classes, the world's entity list, models, AI tasks, sounds, randomness.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -379,10 +378,6 @@ public partial class DynamicProperties
     private float[] floats(string _name) => (GetString(_name) ?? "").Split(',').Select(s => StringParsers.TryParseFloat(s, out float f) ? f : float.NaN).Where(f => !float.IsNaN(f)).ToArray();
 }
 
-public static partial class StringParsers
-{
-    public static bool TryParseFloat(string _input, out float _result) => float.TryParse(_input, NumberStyles.Float, CultureInfo.InvariantCulture, out _result);
-}
 
 public static class EntityExtensions
 {

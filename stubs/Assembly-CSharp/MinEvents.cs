@@ -70,7 +70,7 @@ public partial class World
     public enum WorldEvent { BloodMoon }
     public List<WorldEvent> worldEvents = new();
     public bool IsWorldEvent(WorldEvent _event) => worldEvents.Contains(_event);
-    public float GetLightBrightness(Vector3i _blockPos) { var p = new Vector3(_blockPos.x + .5f, _blockPos.y + .5f, _blockPos.z + .5f); return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Light>()).Where(l => l.enabled).Select(l => Mathf.Clamp01(l.intensity * (1f - Vector3.Distance(l.transform.position, p) / l.range))).DefaultIfEmpty(0f).Max(); }
+    public float GetLightBrightness(Vector3i _blockPos) { var p = _blockPos.ToVector3Center(); return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Light>()).Where(l => l.enabled).Select(l => Mathf.Clamp01(l.intensity * (1f - Vector3.Distance(l.transform.position, p) / l.range))).DefaultIfEmpty(0f).Max(); }
     public AIDirector aiDirector = new();
     public AIDirector GetAIDirector() => aiDirector;
 }
@@ -143,5 +143,5 @@ public static partial class Utils
 }
 public static partial class GameUtils
 {
-    public static Transform FindDeepChild(Transform _parent, string _name) { foreach (Transform c in _parent) { var t = c.name == _name ? c : FindDeepChild(c, _name); if (t != null) return t; } return null; }
+    public static Transform FindDeepChild(Transform _parent, string _name) => _parent.FindInChilds(_name);
 }

@@ -285,7 +285,7 @@ public static partial class StringParsers
 {
     public static bool ParseBool(string _input, int _startIndex, int _endIndex = -1, bool _ignoreCase = true) => bool.Parse(Cut(_input, _startIndex, _endIndex).Trim());
     public static bool TryParseFloat(string _input, out float _result, int _startIndex = 0, int _endIndex = -1) => float.TryParse(Cut(_input, _startIndex, _endIndex), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _result);
-    static string Cut(string _s, int _start, int _end) => _s.Substring(_start, (_end < 0 ? _s.Length : _end + 1) - _start);
+    static string Cut(string _s, int _start, int _end) => _s?.Substring(_start, (_end < 0 ? _s.Length : _end + 1) - _start);
     public static Vector2 ParseVector2(string _s) { var p = _s.Split(','); return new Vector2(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); }
 }
 public static partial class XmlExtensions
