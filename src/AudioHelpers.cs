@@ -37,7 +37,7 @@ public static class AudioHelpers
     {
         return Path.GetExtension(path).ToLowerInvariant() switch
         {
-            ".acc" => AudioType.ACC,
+            ".aac" => AudioType.ACC,
             ".aiff" => AudioType.AIFF,
             ".it" => AudioType.IT,
             ".mod" => AudioType.MOD,

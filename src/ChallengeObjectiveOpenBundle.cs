@@ -46,12 +46,14 @@ namespace Challenges
         {
             base.Read(_currentVersion, _br);
             itemName = _br.ReadString();
+            MaxCount = _br.ReadInt32();
         }
 
         public override void Write(BinaryWriter _bw)
         {
             base.Write(_bw);
             _bw.Write(itemName);
+            _bw.Write(MaxCount);
         }
     }
 }

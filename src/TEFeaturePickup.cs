@@ -21,9 +21,9 @@ public class TEFeaturePickup : TEFeatureAbs
         tileEntityLootableFeature = base.Parent.GetFeature<ITileEntityLootable>();
 
         DynamicProperties props = _featureData.Props;
-        props.ParseFloat(BlockProps.TakeDelay, out takeDelay);
-        props.ParseString(BlockProps.TakeItemOverride, out itemOverride);
-        props.ParseFloat(BlockProps.TakeItemOverrideChance, out itemOverrideChance);
+        props.ParseFloat(BlockProps.TakeDelay, out takeDelay, 1.0f);
+        props.ParseString(BlockProps.TakeItemOverride, out itemOverride, string.Empty);
+        props.ParseFloat(BlockProps.TakeItemOverrideChance, out itemOverrideChance, 1.0f);
     }
 
     public override void InitBlockActivationCommands(Action<BlockActivationCommand, TileEntityComposite.EBlockCommandOrder, TileEntityFeatureData> _addCallback)

@@ -83,13 +83,14 @@ public class BlockTests : System.IDisposable
     [InlineData("scrapIron", "1", false)]
     [InlineData("scrapIron", "0", false)]
     [InlineData(null, "1", true)]
+    [InlineData("noSuchItem", "1", false)]
     public void B1_TakeGivesItemOrDrops(string _item, string _chance, bool _full)
     {
         var b = Place<Block>(0, "TakeDelay", "2", "TakeItemOverride", _item, "TakeItemOverrideChance", _chance);
         foreach (var slots in _full ? new[] { player.inventory.slots, player.bag.items } : new ItemStack[0][])
             for (int i = 0; i < slots.Length; i++) slots[i] = new ItemStack(Item("stone"), 1);
         Activate(b, "take");
-        if (!_full) AssertTaken(b, _chance == "1" ? _item : null);
+        if (!_full) AssertTaken(b, _chance == "1" && _item != "noSuchItem" ? _item : null);
         RunTimer();
         Assert.True(Bv.isair && _full == Logged($"Item {b.blockName} x1 dropped"));
     }
@@ -267,7 +268,7 @@ public class BlockTests : System.IDisposable
     {
         var b = new BlockCompositeTileEntity { blockName = "composite" + Block.list.Length };
         b.Features.AddRange(new[] { "TEFeatureLockable", "TEFeatureStorage", "TEFeaturePickup" }.Select(n => new TileEntityFeatureData { Name = n }));
-        foreach (var (k, v) in new[] { ("TakeDelay", "3"), ("TakeItemOverride", "crate"), ("TakeItemOverrideChance", "1") }) b.Features[2].Props.SetValue(k, v);
+        b.Features[2].Props.SetValue("TakeItemOverride", "crate");
         b.Init();
         world.SetBlockRPC(At, b.ToBlockValue());
         var te = (TileEntityComposite)TE;
@@ -279,7 +280,7 @@ public class BlockTests : System.IDisposable
         Assert.True(!Activate(b, "take") && Refused("ttEmptyContainerBeforePickup"));
         te.GetFeature<ITileEntityLootable>().bTouched = true;
         Assert.True(Activate(b, "take"));
-        Assert.Equal(3f, timer.timeLeft);
+        Assert.Equal(1f, timer.timeLeft);
         AssertTaken(b, "crate");
     }
 

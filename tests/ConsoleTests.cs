@@ -25,7 +25,7 @@ public class ConsoleTests
         return player.inventory.GetHoldingItemTransform().gameObject;
     }
 
-    static Transform HoldWeaponMesh(Vector3 _pos)
+    internal static Transform HoldWeaponMesh(Vector3 _pos)
     {
         var model = new GameObject("gun" + ItemClass.list.Count);
         var mesh = new GameObject("WeaponMesh").transform;

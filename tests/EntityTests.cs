@@ -250,7 +250,7 @@ public class EntityTests
 		ChallengeEventHelpers.Cleanup();
 		string box = Item("box", null), crate = Item("crate", null);
 		var objective = new ChallengeObjectiveOpenBundle();
-		objective.ParseElement(XElement.Parse($"<objective item='{box}' count='2'/>"));
+		objective.ParseElement(XElement.Parse($"<objective item='{box}' count='4'/>"));
 		var challenge = new Challenge { ObjectiveList = { objective } };
 		var player = Spawn<EntityPlayerLocal>(default);
 		var bundle = new ItemActionOpenBundle();
@@ -260,15 +260,18 @@ public class EntityTests
 		Open(crate);
 		Open(box, false);
 		Open(box);
-		Assert.Equal((1, false), (objective.Current, objective.Complete));
 		Open(box);
-		Assert.Equal(ChallengeState.Completed, challenge.ChallengeState);
+		Assert.Equal((2, false), (objective.Current, objective.Complete));
 		var saved = new MemoryStream();
 		challenge.Write(new BinaryWriter(saved));
 		var loaded = new Challenge();
 		loaded.Read(1, new BinaryReader(new MemoryStream(saved.ToArray())));
 		var back = (ChallengeObjectiveOpenBundle)loaded.ObjectiveList.Single();
-		Assert.Equal((2, true, box), (back.Current, back.Complete, back.itemName));
+		Assert.Equal($"Open {box} 2/4", back.ObjectiveText);
+		Open(box);
+		Assert.False(back.Complete);
+		Open(box);
+		Assert.Equal(ChallengeState.Completed, loaded.ChallengeState);
 	}
 
 	[Fact]

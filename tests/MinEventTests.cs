@@ -74,9 +74,9 @@ public class MinEventTests
         var p = new MinEventParams { Self = Spawn() };
         Assert.True(Fire(Act("action='ExecuteConsoleCommand' command='quit'"), p));
         Assert.Equal(new[] { "Quitting game..." }, SdtdConsole.Instance.output);
-        SdtdConsole.Instance.output.Clear();
-        AsClient(() => Assert.True(Fire(Act("action='ExecuteConsoleCommand' command='q'"), p)));
-        Assert.Equal(new[] { "Quitting game..." }, SdtdConsole.Instance.output);
+        var mesh = ConsoleTests.HoldWeaponMesh(Vector3.zero);
+        AsClient(() => Assert.True(Fire(Act("action='ExecuteConsoleCommand' command='m z 2'"), p)));
+        Assert.Equal(2f, mesh.localPosition.z);
     }
 
     [Fact]
@@ -162,7 +162,7 @@ public class MinEventTests
         inv.hitInfo.fmcHit.blockFace = BlockFace.North;
         Log.Lines.Clear();
         Assert.True(Fire(action, new MinEventParams { Self = e, Position = new Vector3(2, 3, 4), ItemInventoryData = inv }));
-        Assert.StartsWith($"INF Particle sparks spawned at (2.00, 4.00, 4.00) rot {Quaternion.Euler(90, 0, 0)} color {new Color(0, 0, 1)} light", Log.Lines.Single());
+        Assert.StartsWith($"INF Particle sparks spawned at (2.00, 4.00, 4.00) rot (0.70711, 0.00000, 0.00000, 0.70711) color RGBA(0.000, 0.000, 1.000, 1.000) light", Log.Lines.Single());
         Assert.Contains($"sound 'zap' by {e.entityId}", Log.Lines.Single());
         Log.Lines.Clear();
         Act("action='SpawnParticleAtPosition' particle='nothere'");

@@ -156,6 +156,16 @@ public class WorldUiTests
         label.Text = "75%";
         bar.refreshFill();
         Assert.Equal(new Color(0f, 1f, 0f, 1f), sprite.Color);
+        var other = new XUiC_HUDStatBar();
+        var otherSprite = View(other, new XUiV_Sprite { ID = "BarContent" });
+        var otherLabel = View(other, new XUiV_Label { ID = "TextContent", Text = "20%" });
+        other.ParseAttribute("dynamic_colors", "0000FF,FFFF00", null);
+        other.ParseAttribute("dynamic_color_ranges", "0,25", null);
+        other.refreshFill();
+        Assert.Equal(new Color(0f, 0f, 1f, 1f), otherSprite.Color);
+        otherLabel.Text = "40%";
+        other.refreshFill();
+        Assert.Equal(new Color(1f, 1f, 0f, 1f), otherSprite.Color);
     }
 
     [Theory, InlineData(5, "objective5", "Open x 1/2"), InlineData(4, "objectivefill4", "0.5"), InlineData(2, "adjustedheight", "236"), InlineData(0, "objective4", ""), InlineData(2, "fromAnotherMod", "-")]
@@ -196,7 +206,7 @@ public class WorldUiTests
         Assert.Equal(new[] { "mainMenu" }, ui.windowManager.openWindows);
     }
 
-    [Theory, InlineData(null, "menuDefault", false), InlineData("", "menuDefault", false), InlineData("night.ogg", "night", false), InlineData("notes.txt", "menuDefault", true)]
+    [Theory, InlineData(null, "menuDefault", false), InlineData("", "menuDefault", false), InlineData("night.aac", "night", false), InlineData("notes.txt", "menuDefault", true)]
     public void MenuMusicFromModFolder(string _file, string _clip, bool _error)
     {
         mark = Log.Lines.Count;

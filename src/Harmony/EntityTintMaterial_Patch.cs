@@ -7,25 +7,25 @@ using UnityEngine;
 
 namespace Harmony
 {
-    [HarmonyPatch(typeof(EntityAlive), "PostInit")]
-    public class EntityTintMaterial_Patch
-    {
-        public static void Postfix(EntityAlive __instance)
-        {
-            string tintColor = __instance.EntityClass?.Properties.GetString(EntityProps.TintColor);
-            if (string.IsNullOrEmpty(tintColor))
-            {
-                return;
-            }
+	[HarmonyPatch(typeof(EntityAlive), "PostInit")]
+	public class EntityTintMaterial_Patch
+	{
+		public static void Postfix(EntityAlive __instance)
+		{
+			string tintColor = __instance.EntityClass?.Properties.GetString(EntityProps.TintColor);
+			if (string.IsNullOrEmpty(tintColor))
+			{
+				return;
+			}
 
-            Color color = StringParsers.ParseHexColor(tintColor);
-            foreach (Renderer renderer in __instance.RootTransform.GetComponentsInChildren<Renderer>(true))
-            {
-                foreach (Material material in renderer.materials)
-                {
-                    material.color = color;
-                }
-            }
-        }
-    }
+			Color color = StringParsers.ParseHexColor(tintColor);
+			foreach (Renderer renderer in __instance.RootTransform.GetComponentsInChildren<Renderer>(true))
+			{
+				foreach (Material material in renderer.materials)
+				{
+					material.color = color;
+				}
+			}
+		}
+	}
 }

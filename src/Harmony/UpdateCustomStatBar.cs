@@ -8,10 +8,6 @@ namespace Harmony
     [HarmonyPatch("refreshFill")]
     public class UpdateCustomStatBar
     {
-        private static string[] colorValues = System.Array.Empty<string>();
-        private static Color[] colors = System.Array.Empty<Color>();
-        private static Vector2 colorRanges = Vector2.zero;
-        private static bool initialized = false;
         public static void Postfix(XUiC_HUDStatBar __instance)
         {
             // Just make the bar appear full. This won't really look all that good for all bar colors.
@@ -41,14 +37,9 @@ namespace Harmony
                     }
                     && StringParsers.TryParseFloat(text.TrimEnd('%'), out float value, 0, -1))
                 {
-                    // Calculate these only one time. Doesn't change unless reload.
-                    if (!initialized)
-                    {
-                        colorValues = stringColors.Split(',');
-                        colors = colorValues.Select(StringParsers.ParseHexColor).ToArray();
-                        colorRanges = StringParsers.ParseVector2(stringRange);
-                        initialized = true;
-                    }
+                    // Each bar uses its own colours and ranges.
+                    Color[] colors = stringColors.Split(',').Select(StringParsers.ParseHexColor).ToArray();
+                    Vector2 colorRanges = StringParsers.ParseVector2(stringRange);
 
                     // Modify the sprite color.
                     if (__instance.GetChildById("BarContent")?.ViewComponent is XUiV_Sprite bar)

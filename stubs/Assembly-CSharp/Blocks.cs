@@ -345,7 +345,7 @@ public partial class WorldBase
         BlockValue old = cc.GetBlock(_pos);
         if (_blockValue.isair) cc.blocks.Remove(_pos); else cc.blocks[_pos] = _blockValue;
         if (old.type == _blockValue.type) return;
-        if (!old.isair) { chunk.blockEntities.Remove(_pos); old.Block.OnBlockRemoved(this, chunk, _pos, old); }
+        if (!old.isair) { chunk.blockEntities.Remove(_pos); old.Block.OnBlockRemoved(this, chunk, _pos, old); chunk.tileEntities.Remove(World.toBlock(_pos)); }
         if (_blockValue.isair) return;
         if (_blockValue.Block.shape is BlockShapeModelEntity m)
             chunk.blockEntities[_pos] = new BlockEntityData { bHasTransform = true, transform = (DataLoader.LoadAsset<GameObject>(m.modelName) is GameObject g ? UnityEngine.Object.Instantiate(g) : new GameObject(m.modelName)).transform };

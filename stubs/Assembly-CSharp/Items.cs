@@ -12,7 +12,11 @@ public partial class ItemClass
     public DynamicProperties Properties = new DynamicProperties();
     public ItemAction[] Actions = new ItemAction[3];
     public FastTags<TagGroup.Global> ItemTags;
-    public static ItemValue GetItem(string _itemName, bool _caseInsensitive = false) => new ItemValue(list.FindIndex(c => string.Equals(c.Name, _itemName, _caseInsensitive ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal)) + 1);
+    public static ItemValue GetItem(string _itemName, bool _caseInsensitive = false)
+    {
+        int i = list.FindIndex(c => string.Equals(c.Name, _itemName, _caseInsensitive ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal));
+        return i < 0 ? ItemValue.None : new ItemValue(i + 1);
+    }
 }
 
 public partial class ItemValue
@@ -128,7 +132,7 @@ public partial class ItemAction
     public virtual ItemActionData CreateModifierData(ItemInventoryData _invData, int _indexInEntityOfAction) => new ItemActionData(_invData, _indexInEntityOfAction);
     public virtual void StartHolding(ItemActionData _data) {}
     public virtual void ExecuteAction(ItemActionData _actionData, bool _bReleased) => _actionData.lastUseTime = Time.time;
-    public virtual bool IsActionRunning(ItemActionData _actionData) => false;
+    public virtual bool IsActionRunning(ItemActionData _actionData) => Time.time - _actionData.lastUseTime < Delay;
 }
 
 public partial class ItemActionRanged

@@ -25,6 +25,7 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] materials = { new Material() };
         public Material material { get => materials[0]; set => materials[0] = value; }
+        internal override Object Copy() { var r = (Renderer)base.Copy(); r.materials = Array.ConvertAll(materials, m => (Material)m.Copy()); return r; }
     }
     public class MeshRenderer : Renderer {}
     public partial class LineRenderer
@@ -72,7 +73,7 @@ namespace UnityEngine
             foreach (var g in GameObject.all.ToArray())
                 if (g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
                     foreach (var c in g.GetComponents<Collider>())
-                        if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!hit || d < hitInfo.distance))
+                        if (c.enabled && !c.bounds.Contains(origin) && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!hit || d < hitInfo.distance))
                         { hit = true; hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c }; }
             return hit;
         }

@@ -10,7 +10,7 @@ namespace UnityEngine
         string n;
         public virtual string name { get => n; set => n = value; }
         public override string ToString() => $"{name} ({GetType().FullName})";
-        internal Object Copy() => (Object)MemberwiseClone();
+        internal virtual Object Copy() => (Object)MemberwiseClone();
         public static T Instantiate<T>(T original, Transform parent = null) where T : Object
         {
             if (original is GameObject g) { var c = g.Clone(); c.name = g.name + "(Clone)"; c.transform.SetParent(parent, false); return c as T; }
