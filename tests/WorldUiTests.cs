@@ -139,33 +139,31 @@ public class WorldUiTests
         Assert.Equal(_visible, belt.ViewComponent.IsVisible);
     }
 
+    // A stat bar with its own dynamic colours; the function shows a label text and gives the refreshed sprite.
+    static System.Func<string, XUiV_Sprite> Bar(XUiC_HUDStatBar _bar, string _colors, string _ranges)
+    {
+        var sprite = View(_bar, new XUiV_Sprite { ID = "BarContent" });
+        var label = View(_bar, new XUiV_Label { ID = "TextContent" });
+        _bar.ParseAttribute("dynamic_colors", _colors, null);
+        _bar.ParseAttribute("dynamic_color_ranges", _ranges, null);
+        return _text => { label.Text = _text; _bar.refreshFill(); return sprite; };
+    }
+
     [Fact]
     public void CustomStatBar()
     {
         var bar = new XUiC_HUDStatBar();
-        var sprite = View(bar, new XUiV_Sprite { ID = "BarContent" });
-        var label = View(bar, new XUiV_Label { ID = "TextContent", Text = "30%" });
+        var show = Bar(bar, "FF0000,00FF00", "0,50");
         Assert.False(bar.ParseAttribute("custom_stat_type", "NoSuchStat", null));
         Assert.True(bar.ParseAttribute("custom_stat_type", "CustomStatBar", null));
         Assert.Equal((100, HUDStatGroups.Player), ((int)bar.statType, bar.statGroup));
         Assert.True(bar.hasChanged() && bar.hasChanged());
-        bar.ParseAttribute("dynamic_colors", "FF0000,00FF00", null);
-        bar.ParseAttribute("dynamic_color_ranges", "0,50", null);
-        bar.refreshFill();
+        var sprite = show("30%");
         Assert.Equal((1f, new Color(1f, 0f, 0f, 1f)), (sprite.Fill, sprite.Color));
-        label.Text = "75%";
-        bar.refreshFill();
-        Assert.Equal(new Color(0f, 1f, 0f, 1f), sprite.Color);
-        var other = new XUiC_HUDStatBar();
-        var otherSprite = View(other, new XUiV_Sprite { ID = "BarContent" });
-        var otherLabel = View(other, new XUiV_Label { ID = "TextContent", Text = "20%" });
-        other.ParseAttribute("dynamic_colors", "0000FF,FFFF00", null);
-        other.ParseAttribute("dynamic_color_ranges", "0,25", null);
-        other.refreshFill();
-        Assert.Equal(new Color(0f, 0f, 1f, 1f), otherSprite.Color);
-        otherLabel.Text = "40%";
-        other.refreshFill();
-        Assert.Equal(new Color(1f, 1f, 0f, 1f), otherSprite.Color);
+        Assert.Equal(new Color(0f, 1f, 0f, 1f), show("75%").Color);
+        var other = Bar(new XUiC_HUDStatBar(), "0000FF,FFFF00", "0,25");
+        Assert.Equal(new Color(0f, 0f, 1f, 1f), other("20%").Color);
+        Assert.Equal(new Color(1f, 1f, 0f, 1f), other("40%").Color);
     }
 
     [Theory, InlineData(5, "objective5", "Open x 1/2"), InlineData(4, "objectivefill4", "0.5"), InlineData(2, "adjustedheight", "236"), InlineData(0, "objective4", ""), InlineData(2, "fromAnotherMod", "-")]

@@ -92,10 +92,10 @@ public partial class ConnectionManager : SingletonMonoBehaviour<ConnectionManage
     {
         var copy = (NetPackage)Activator.CreateInstance(_package.GetType());
         copy.read(new PooledBinaryReader(new MemoryStream(Bytes(_package))));
-        bool client = !IsServer;
+        bool wasServer = IsServer;
         IsServer = true;
         copy.ProcessPackage(GameManager.Instance.World, GameManager.Instance);
-        IsServer = !client;
+        IsServer = wasServer;
     }
     public void SendPackage(NetPackage _package, bool _onlyClientsAttachedToAnEntity = false, int _attachedToEntityId = -1, int _allButAttachedToEntityId = -1) => Log.Out($"{_package.GetType().Name} sent to clients ({Bytes(_package).Length} bytes)");
     public void SendToClientsOrServer(NetPackage _package) { if (IsServer) SendPackage(_package); else SendToServer(_package); }
