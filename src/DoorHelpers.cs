@@ -65,7 +65,7 @@ public static class DoorHelpers
 		if (value < EffectManager.GetValue(PassiveEffects.LockPickBreak, _player.inventory.holdingItemItemValue, _lockPickBreakChance, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false))
 		{
             float num2 = EffectManager.GetValue(PassiveEffects.LockPickTime, _player.inventory.holdingItemItemValue, _lockPickTime, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false);
-			float num3 = (num2 - _tileEntitySecureDoorLockpick.PickTimeLeft == -1f) ? num2 - 1f : _tileEntitySecureDoorLockpick.PickTimeLeft + 1f;
+			float num3 = num2 - ((_tileEntitySecureDoorLockpick.PickTimeLeft == -1f) ? num2 - 1f : _tileEntitySecureDoorLockpick.PickTimeLeft + 1f);
 			num = _player.rand.RandomRange(num3 + 1f, num2 - 1f);
 		}
 

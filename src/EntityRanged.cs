@@ -138,7 +138,7 @@ public class EntityRanged : EntityEnemyAnimal
             for (int i = 0; i < attackActions.Length; i++)
             {
                 ItemAction itemAction = attackActions[i];
-                ItemActionData actionData = inventory.holdingItemData.actionData[i];
+                ItemActionData actionData = inventory.holdingItemData.actionData[System.Array.IndexOf(inventory.holdingItem.Actions, itemAction)];
 
                 StartCoroutine(FireShot(itemAction, actionData, attackActions.Length > 1 ? itemAction.Delay : 0f));
             }

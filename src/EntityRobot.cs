@@ -36,6 +36,12 @@ public class EntityRobot : EntityHuman
     {
         base.OnUpdateLive();
 
+        // Throttle scanning
+        if (--scanTickCounter > 0)
+        {
+            return;
+        }
+
         // Clear previous detection
         ElectronicPlayer = null;
         ElectronicPlayerDistance = 0f;
@@ -43,12 +49,6 @@ public class EntityRobot : EntityHuman
 
         // Skip if disabled
         if (electronicDetectionRange <= 0f || IsDead())
-        {
-            return;
-        }
-
-        // Throttle scanning
-        if (--scanTickCounter > 0)
         {
             return;
         }

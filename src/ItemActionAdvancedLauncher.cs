@@ -30,7 +30,7 @@ public class ItemActionAdvancedLauncher : ItemActionLauncher
 		}
 
         invData.item.Actions[_actionData.indexInEntityOfAction].Properties.ParseVec("Projectile_transform_offset", out itemActionDataAdvancedLauncher.projectileTransformOffset);
-		if (itemActionDataAdvancedLauncher.projectileTransformOffset != Vector3.zero)
+		if (itemActionDataAdvancedLauncher.projectileTransformOffset != Vector3.zero && itemActionDataAdvancedLauncher.projectileJointT != null)
 		{
 			itemActionDataAdvancedLauncher.projectileJointT.localPosition += itemActionDataAdvancedLauncher.projectileTransformOffset;
 		}

@@ -18,7 +18,7 @@ public class MinEventActionSpawnParticleAtPosition : MinEventActionTargetedBase
 
     public override void Execute(MinEventParams _params)
     {
-		float lightBrightness = _params.Self.world.GetLightBrightness(World.worldToBlockPos(_params.Position));
+		float lightBrightness = GameManager.Instance.World.GetLightBrightness(World.worldToBlockPos(_params.Position));
 		ParticleEffect particleEffect = new ParticleEffect(particleName, _params.Position + worldOffset, Utils.BlockFaceToRotation(_params.ItemInventoryData.hitInfo.fmcHit.blockFace), lightBrightness, color)
 		{
 			soundName = soundName

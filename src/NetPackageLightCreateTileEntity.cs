@@ -50,7 +50,7 @@ public class NetPackageLightCreateTileEntity : NetPackage
             return;
         }
         var chunk = _world.GetChunkFromWorldPos(blockPos) as Chunk;
-        var tileEntity = chunk.GetTileEntity(World.toBlock(blockPos)) as TileEntityLight;
+        var tileEntity = chunk?.GetTileEntity(World.toBlock(blockPos)) as TileEntityLight;
 
         if (tileEntity == null)
         {

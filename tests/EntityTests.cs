@@ -64,10 +64,14 @@ public class EntityTests
 	public void C1_RangedAimsFiresSendsAndTurns()
 	{
 		NewWorld();
-		var e = Spawn<EntityRanged>(Class<EntityRanged>("HandItem=" + Item("gun", new ItemActionAdvancedLauncher(), "Projectile_transform=Joint", "Projectile_transform_offset=0,0,1", "Infinite_ammo=true"), "CanRotate=true", "RotateTransform=Turret"), default, "Turret", "Joint");
+		string gun = Item("gun", new ItemActionAdvancedLauncher(), "Projectile_transform=Joint", "Projectile_transform_offset=0,0,1", "Infinite_ammo=true");
+		ItemClass.list.Last().Actions[2] = new ItemActionLauncher();
+		var e = Spawn<EntityRanged>(Class<EntityRanged>("HandItem=" + gun, "CanRotate=true", "RotateTransform=Turret"), default, "Turret", "Joint");
+		Assert.False(((EntityAlive)e).Attack(false));
 		var near = Spawn<EntityPlayer>(V(0, 0, 4));
 		e.attackTarget = near;
 		e.updateTasks();
+		Saw("Projectile projectile launched");
 		Assert.Equal(near.getHeadPosition(), e.GetTargetPosition());
 		Saw("NetPackageEntitySetTargetPosition sent to clients");
 		Saw("launched from (0.00, 0.00, 1.00) along (0.00, 0.47, 0.88)");
@@ -166,7 +170,7 @@ public class EntityTests
 		Assert.True(robot.HasInvestigatePosition);
 		Saw("INF Sound scan plays");
 		robot.OnUpdateLive();
-		Assert.Null(robot.ElectronicPlayer);
+		Assert.Equal(far, robot.ElectronicPlayer);
 	}
 
 	[Fact]

@@ -60,6 +60,10 @@ public class WorldUiTests
         wall.damage = 400;
         var left = Blast(3f, 300f, new(0.5f, 0.5f, 0.5f), Vector3i.zero, wall).Value;
         Assert.Equal((rubble.type, 50), (left.type, left.damage));
+        BlockValue child = wall;
+        (child.ischild, child.parentOffset) = (true, new(1, 0, 0));
+        GameManager.Instance.World.ChunkCache.blocks[V(1, 0)] = child;
+        Assert.True(Blast(3f, 300f, new(0.5f, 0.5f, 0.5f), Vector3i.zero, wall).Value.isair);
         GameManager.Instance.persistentPlayers.Players[7] = new() { EntityId = 7, LPBlocks = { V(100, 100) } };
         Assert.Equal(125, Blast(1f, 100f, new(100.5f, 0.5f, 100.5f), V(100, 100), NewBlock(500, default, 0f))?.damage);
     }
@@ -89,6 +93,9 @@ public class WorldUiTests
         Assert.False(trader.IsClosed);
         Assert.Equal(_protected ? new(60, 60, 60) : V(2, 2), trader.ProtectSize);
         Assert.Equal(_claimAtTrader, w.CanPlaceLandProtectionBlockAt(V(101, 101), null));
+        ConnectionManager.Instance.IsSinglePlayer = false;
+        Assert.Equal(_rules.Contains("Multiplayer"), w.CanPlaceLandProtectionBlockAt(V(101, 101), null));
+        ConnectionManager.Instance.IsSinglePlayer = true;
         Assert.Equal(trader, w.GetTraderAreaAtExt(V(121, 99)));
         bool WallKept(string _prefab, int _at)
         {

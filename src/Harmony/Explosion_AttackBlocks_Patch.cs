@@ -221,18 +221,18 @@ namespace Harmony
                                 {
                                     // Example: MaxDamage 500 with claim scale 4 gives 125. A claim
                                     // scale of 0 leaves damage at 0.
-                                    actualBlockDamage = Mathf.RoundToInt(block.MaxDamage / fLandClaimDamageScale);
+                                    actualBlockDamage = Mathf.RoundToInt(blockToDamage.MaxDamage / fLandClaimDamageScale);
                                 }
 
                                 if (actualBlockDamage > 0)
                                 {
                                     // Block gets destroyed
-                                    if (actualBlockDamage + blockChangeInfo2.blockValue.damage >= block.MaxDamage)
+                                    if (actualBlockDamage + blockChangeInfo2.blockValue.damage >= blockToDamage.MaxDamage)
                                     {
                                         // This now holds the overflow past MaxDamage. Example: 300
                                         // new damage on a block with 400 of 500 already taken
                                         // leaves 200 to carry into downgrades.
-                                        actualBlockDamage = actualBlockDamage + blockChangeInfo2.blockValue.damage - block.MaxDamage;
+                                        actualBlockDamage = actualBlockDamage + blockChangeInfo2.blockValue.damage - blockToDamage.MaxDamage;
                                         blockChangeInfo2.bChangeDamage = false;
                                         Block.DestroyedResult destroyedResult = blockToDamage.OnBlockDestroyedByExplosion(__instance.world, __instance.clrIdx, blockPos, blockChangeInfo2.blockValue, __instance.entityId);
 

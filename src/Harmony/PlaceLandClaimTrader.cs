@@ -27,7 +27,7 @@ namespace Harmony
                 __result = true;
             }
 
-            if (multiplayer && !ConnectionManager.Instance.IsServer)
+            if (multiplayer && !ConnectionManager.Instance.IsSinglePlayer)
             {
                 __result = true;
             }

@@ -418,14 +418,14 @@ public class TimerEventData
 public class XUiC_Timer : XUiController
 {
     public TimerEventData eventData;
-    public float timeLeft;
-    public void SetTimer(float _time, TimerEventData _eventData, float _timeLeft = -1f, string _text = "") { eventData = _eventData; timeLeft = _timeLeft > 0f ? _timeLeft : _time; }
+    public float time, timeLeft;
+    public void SetTimer(float _time, TimerEventData _eventData, float _timeLeft = -1f, string _text = "") { eventData = _eventData; time = _time; timeLeft = _timeLeft > 0f ? _timeLeft : _time; }
     public override void Update(float _dt)
     {
         base.Update(_dt);
         if (eventData is not TimerEventData d) return;
         d.timeLeft = timeLeft -= _dt;
-        if (d.alternateTime >= 0f && timeLeft <= d.alternateTime) { eventData = null; d.HandleAlternateEvent(); }
+        if (d.alternateTime >= 0f && time - timeLeft >= d.alternateTime) { eventData = null; d.HandleAlternateEvent(); }
         else if (timeLeft <= 0f) { eventData = null; d.HandleEvent(); }
     }
     public void OnClose() { var d = eventData; eventData = null; d?.HandleCloseEvent(); }
