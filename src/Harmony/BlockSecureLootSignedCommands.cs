@@ -5,7 +5,7 @@ namespace Harmony
 {
     [HarmonyPatch(typeof(BlockSecureLootSigned))]
     [HarmonyPatch("GetBlockActivationCommands")]
-    public class BlockSecureLooSignedCommands
+    public class BlockSecureLootSignedCommands
     {
         public static void Postfix(BlockSecureLootSigned __instance,
             BlockActivationCommand[] __result,
