@@ -23,7 +23,7 @@ public class GenericAnimationEventBridge : AnimationEventBridge
 			return;
 		}
 
-		if ((double)(Time.time - lastTimeStepPlayed) <= (double)soundFootstepInterval)
+		if (Time.time - lastTimeStepPlayed <= soundFootstepInterval)
 		{
 			return;
 		}

@@ -41,7 +41,7 @@ public class MinEventActionParticleSystemSetColor : MinEventActionTargetedBase
             string localName = _attribute.Name.LocalName;
             if (localName == "color")
             {
-                color = StringParsers.ParseHexColor((string)_attribute.Value);
+                color = StringParsers.ParseHexColor(_attribute.Value);
                 return true;
             }
             if (localName == "include_inactive")

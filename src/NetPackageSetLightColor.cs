@@ -47,7 +47,7 @@ public class NetPackageSetLightColor : NetPackage
             light.color = color;
         }
         SingletonMonoBehaviour<ConnectionManager>.Instance.SendPackage(
-            (NetPackage)NetPackageManager.GetPackage<NetPackageSetLightColor>().Setup(blockPos, color));
+            NetPackageManager.GetPackage<NetPackageSetLightColor>().Setup(blockPos, color));
     }
 
     public override int GetLength()

@@ -81,7 +81,7 @@ public class NetPackageSetLightFromValues : NetPackage
             component.FluxDelay = lightValues.stateDelay;
         }
         SingletonMonoBehaviour<ConnectionManager>.Instance.SendPackage(
-            (NetPackage)NetPackageManager.GetPackage<NetPackageSetLightFromValues>().Setup(blockPos, lightValues));
+            NetPackageManager.GetPackage<NetPackageSetLightFromValues>().Setup(blockPos, lightValues));
     }
 
     public override int GetLength()

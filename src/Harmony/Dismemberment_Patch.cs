@@ -10,7 +10,7 @@ namespace Harmony
     {
         public static bool Prefix(AvatarZombieController __instance, ref Transform __result, Transform parent, bool restoreState)
         {
-            if ((UnityEngine.Object)parent == (UnityEngine.Object)null)
+            if (parent == null)
             {
                 return false;
             }
@@ -26,7 +26,7 @@ namespace Harmony
             }
 
             GameObject gameObject = DataLoader.LoadAsset<GameObject>(GetCustomAssetBundlePath(__instance.entity.bodyDamage.bodyPartHit, __instance.entity.EntityClass.Properties), !__instance.largeZombie);
-            if ((UnityEngine.Object)gameObject == (UnityEngine.Object)null)
+            if (gameObject == null)
             {
                 __result = null;
                 return false;
@@ -34,7 +34,7 @@ namespace Harmony
 
             GameObject copy = UnityEngine.Object.Instantiate(gameObject, parent);
             GorePrefab gorePrefab = copy.GetOrAddComponent<GorePrefab>();
-            if ((UnityEngine.Object)copy != (UnityEngine.Object)null)
+            if (copy != null)
             {
                 gorePrefab.restoreState = restoreState;
                 if (!string.IsNullOrEmpty(soundName))

@@ -13,7 +13,7 @@ namespace Harmony
             GUIWindowManager windowManager = __instance.xui.playerUI.windowManager;
             XUiView viewComponent = __instance.ViewComponent;
             bool visibility;
-            if ((UnityEngine.Object)__instance.localPlayer.AttachedToEntity == (UnityEngine.Object)null || !(__instance.localPlayer.AttachedToEntity is EntityVehicle) || !hideInVehicle)
+            if (__instance.localPlayer.AttachedToEntity == null || !(__instance.localPlayer.AttachedToEntity is EntityVehicle) || !hideInVehicle)
             {
                 if (__instance.localPlayer.IsDead())
                     visibility = false;
