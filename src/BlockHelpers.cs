@@ -14,7 +14,7 @@ public static class BlockHelpers
         }
         LocalPlayerUI playerUI = (_player as EntityPlayerLocal)?.PlayerUI;
         playerUI.windowManager.Open("timer", _bModal: true, _bIsNotEscClosable: false, _bIsNotKeyClosable: true);
-        XUiC_Timer childByType = playerUI.xui.GetChildByType<XUiC_Timer>();
+        XUiC_Timer timer = playerUI.xui.GetChildByType<XUiC_Timer>();
         var timerData = new TimerEventData
         {
             Data = new object[] { _clrIdx, _blockValue, _blockPos, _player, _itemOverrideName, _itemOverrideChance }
@@ -22,46 +22,46 @@ public static class BlockHelpers
         timerData.Event += delegate(TimerEventData timerData)
         {
             World world = GameManager.Instance.World;
-            object[] obj = timerData.Data as object[];
-            int num = (int)obj[0];
-            BlockValue blockValue = (BlockValue)obj[1];
-            Vector3i vector3i = (Vector3i)obj[2];
-            EntityPlayerLocal entityPlayerLocal = obj[3] as EntityPlayerLocal;
-            string text = obj[4] as string;
-            float num2 = (float)obj[5];
+            object[] data = timerData.Data as object[];
+            int clrIdx = (int)data[0];
+            BlockValue blockValue = (BlockValue)data[1];
+            Vector3i blockPos = (Vector3i)data[2];
+            EntityPlayerLocal player = data[3] as EntityPlayerLocal;
+            string itemOverrideName = data[4] as string;
+            float itemOverrideChance = (float)data[5];
             if (blockValue.ischild)
             {
-                vector3i = blockValue.Block.multiBlockPos.GetParentPos(vector3i, blockValue);
-                blockValue = world.ChunkClusters[num].GetBlock(vector3i);
+                blockPos = blockValue.Block.multiBlockPos.GetParentPos(blockPos, blockValue);
+                blockValue = world.ChunkClusters[clrIdx].GetBlock(blockPos);
             }
 
             if (blockValue.damage > 0)
             {
-                GameManager.ShowTooltip(entityPlayerLocal, Localization.Get("ttRepairBeforePickup"), string.Empty, "ui_denied");
+                GameManager.ShowTooltip(player, Localization.Get("ttRepairBeforePickup"), string.Empty, "ui_denied");
                 return;
             }
-            if (world != null && world.GetBlock(num, vector3i).type != blockValue.type)
+            if (world != null && world.GetBlock(clrIdx, blockPos).type != blockValue.type)
             {
-                GameManager.ShowTooltip(entityPlayerLocal, Localization.Get("ttBlockMissingPickup"), string.Empty, "ui_denied");
+                GameManager.ShowTooltip(player, Localization.Get("ttBlockMissingPickup"), string.Empty, "ui_denied");
                 return;
             }
             ItemValue itemValue = ItemValue.None;
-            if (!string.IsNullOrEmpty(text) && entityPlayerLocal.rand.RandomFloat <= num2)
+            if (!string.IsNullOrEmpty(itemOverrideName) && player.rand.RandomFloat <= itemOverrideChance)
             {
-                itemValue = ItemClass.GetItem(text);
+                itemValue = ItemClass.GetItem(itemOverrideName);
             }
 
             if (itemValue == null || itemValue == ItemValue.None)
             {
-                world?.GetGameManager()?.PickupBlockServer(num, vector3i, blockValue, entityPlayerLocal.entityId);
+                world?.GetGameManager()?.PickupBlockServer(clrIdx, blockPos, blockValue, player.entityId);
             }
             else
             {
                 ItemStack itemStack = new ItemStack(itemValue, 1);
-                PickupItemClient(world, num, vector3i, blockValue, itemStack, entityPlayerLocal.entityId);
+                PickupItemClient(world, clrIdx, blockPos, blockValue, itemStack, player.entityId);
             }
         };
-        childByType.SetTimer(_takeDelay, timerData);
+        timer.SetTimer(_takeDelay, timerData);
     }
 
     public static void PickupItemClient(WorldBase _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue,

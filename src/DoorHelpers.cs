@@ -17,34 +17,34 @@ public static class DoorHelpers
 
         void OnLockPickBroken(TimerEventData timerData)
         {
-            object[] array = (object[])timerData.Data;
-            Vector3i vector3i = (Vector3i)array[2];
-            EntityPlayerLocal entityPlayerLocal = array[3] as EntityPlayerLocal;
-            ItemValue itemValue = array[4] as ItemValue;
+            object[] data = (object[])timerData.Data;
+            Vector3i blockPos = (Vector3i)data[2];
+            EntityPlayerLocal player = data[3] as EntityPlayerLocal;
+            ItemValue itemValue = data[4] as ItemValue;
             ItemStack itemStack = new ItemStack(itemValue, 1);
             LocalPlayerUI timerPlayerUI = _player.PlayerUI;
-            Audio.Manager.BroadcastPlayByLocalPlayer(vector3i.ToVector3() + 0.5f * Vector3.one, "Misc/locked");
+            Audio.Manager.BroadcastPlayByLocalPlayer(blockPos.ToVector3() + 0.5f * Vector3.one, "Misc/locked");
             timerPlayerUI.xui.PlayerInventory.RemoveItem(itemStack);
-            GameManager.ShowTooltip(entityPlayerLocal, Localization.Get("ttLockpickBroken"));
+            GameManager.ShowTooltip(player, Localization.Get("ttLockpickBroken"));
             timerPlayerUI.xui.CollectedItemList.RemoveItemStack(itemStack);
             _tileEntitySecureDoorLockpick.PickTimeLeft = Mathf.Max(_lockPickTime * 0.25f, timerData.timeLeft);
             if (_lockPickFailedEvent != null)
             {
-                GameEventManager.Current.HandleAction(_lockPickFailedEvent, null, entityPlayerLocal, false, "", "", false, true, "", null);
+                GameEventManager.Current.HandleAction(_lockPickFailedEvent, null, player, false, "", "", false, true, "", null);
             }
             RemoveTimerEvents(timerData);
         }
 
         void OnPickLockTimerEvent(TimerEventData timerData)
         {
-            object[] array = (object[])timerData.Data;
-            Vector3i vector3i = (Vector3i)array[2];
-            EntityPlayerLocal entityPlayerLocal = array[3] as EntityPlayerLocal;
+            object[] data = (object[])timerData.Data;
+            Vector3i blockPos = (Vector3i)data[2];
+            EntityPlayerLocal player = data[3] as EntityPlayerLocal;
             _tileEntitySecureDoorLockpick.SetLocked(false);
-            Audio.Manager.BroadcastPlayByLocalPlayer(vector3i.ToVector3() + 0.5f * Vector3.one, "Misc/unlocking");
+            Audio.Manager.BroadcastPlayByLocalPlayer(blockPos.ToVector3() + 0.5f * Vector3.one, "Misc/unlocking");
             if (_lockPickSuccessEvent != null)
             {
-                GameEventManager.Current.HandleAction(_lockPickSuccessEvent, null, entityPlayerLocal, false, vector3i.ToVector3(), "", "", false, true, "", null, null);
+                GameEventManager.Current.HandleAction(_lockPickSuccessEvent, null, player, false, blockPos.ToVector3(), "", "", false, true, "", null, null);
             }
             RemoveTimerEvents(timerData);
         }
@@ -57,16 +57,16 @@ public static class DoorHelpers
         }
 
         playerUI.windowManager.Open("timer", true, false, true);
-        XUiC_Timer childByType = playerUI.xui.GetChildByType<XUiC_Timer>();
+        XUiC_Timer timer = playerUI.xui.GetChildByType<XUiC_Timer>();
         TimerEventData timerEventData = new TimerEventData();
         timerEventData.CloseEvent += OnLockPickBroken;
-        float num = -1f;
-        float value = _player.rand.RandomRange(1f);
-		if (value < EffectManager.GetValue(PassiveEffects.LockPickBreak, _player.inventory.holdingItemItemValue, _lockPickBreakChance, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false))
+        float breakTime = -1f;
+        float breakRoll = _player.rand.RandomRange(1f);
+		if (breakRoll < EffectManager.GetValue(PassiveEffects.LockPickBreak, _player.inventory.holdingItemItemValue, _lockPickBreakChance, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false))
 		{
-            float num2 = EffectManager.GetValue(PassiveEffects.LockPickTime, _player.inventory.holdingItemItemValue, _lockPickTime, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false);
-			float num3 = num2 - ((_tileEntitySecureDoorLockpick.PickTimeLeft == -1f) ? num2 - 1f : _tileEntitySecureDoorLockpick.PickTimeLeft + 1f);
-			num = _player.rand.RandomRange(num3 + 1f, num2 - 1f);
+            float pickTime = EffectManager.GetValue(PassiveEffects.LockPickTime, _player.inventory.holdingItemItemValue, _lockPickTime, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false);
+			float timePicked = pickTime - ((_tileEntitySecureDoorLockpick.PickTimeLeft == -1f) ? pickTime - 1f : _tileEntitySecureDoorLockpick.PickTimeLeft + 1f);
+			breakTime = _player.rand.RandomRange(timePicked + 1f, pickTime - 1f);
 		}
 
 		timerEventData.Data = new object[]
@@ -78,9 +78,9 @@ public static class DoorHelpers
 			lockpickItemValue
         };
         timerEventData.Event += OnPickLockTimerEvent;
-        timerEventData.alternateTime = num;
+        timerEventData.alternateTime = breakTime;
         timerEventData.AlternateEvent += OnLockPickBroken;
-        childByType.SetTimer(EffectManager.GetValue(PassiveEffects.LockPickTime, _player.inventory.holdingItemItemValue, _lockPickTime, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false), timerEventData, _tileEntitySecureDoorLockpick.PickTimeLeft, "");
+        timer.SetTimer(EffectManager.GetValue(PassiveEffects.LockPickTime, _player.inventory.holdingItemItemValue, _lockPickTime, _player, null, default(FastTags<TagGroup.Global>), true, true, true, true, true, 1, true, false), timerEventData, _tileEntitySecureDoorLockpick.PickTimeLeft, "");
 		Audio.Manager.BroadcastPlayByLocalPlayer(_blockPos.ToVector3() + 0.5f * Vector3.one, "Misc/unlocking");
 	}
 }

@@ -8,9 +8,9 @@ public class EntityBomber : EntityEnemyAnimal
 	{
 		base.Update();
 
-		float num = Mathf.Sqrt(aiClosestPlayerDistSq);
+		float distance = Mathf.Sqrt(aiClosestPlayerDistSq);
 
-		if (num <= GetHandItem().ItemClass.Actions[0].Range && num > 0f)
+		if (distance <= GetHandItem().ItemClass.Actions[0].Range && distance > 0f)
 		{
 			if (MinEventContext.Other == null)
 			{

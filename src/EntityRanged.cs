@@ -162,8 +162,8 @@ public class EntityRanged : EntityEnemyAnimal
             return;
         }
 
-        Quaternion a = Quaternion.LookRotation(targetPosition - Origin.position - rotateTransformPosition);
-        Quaternion rotation = Quaternion.RotateTowards(rotateTransformRotation, a, 6f);
+        Quaternion targetRotation = Quaternion.LookRotation(targetPosition - Origin.position - rotateTransformPosition);
+        Quaternion rotation = Quaternion.RotateTowards(rotateTransformRotation, targetRotation, 6f);
         rotateTransform.rotation = rotation;
     }
 
@@ -207,8 +207,8 @@ public class EntityRanged : EntityEnemyAnimal
 
         if (!isEntityRemote && targetPosition.HasLength())
         {
-            NetPackageEntitySetTargetPosition _package = NetPackageManager.GetPackage<NetPackageEntitySetTargetPosition>().Setup(entityId, targetPosition);
-            world.entityDistributer.SendPacketToTrackedPlayersAndTrackedEntity(entityId, -1, _package, false);
+            NetPackageEntitySetTargetPosition package = NetPackageManager.GetPackage<NetPackageEntitySetTargetPosition>().Setup(entityId, targetPosition);
+            world.entityDistributer.SendPacketToTrackedPlayersAndTrackedEntity(entityId, -1, package, false);
         }
 
         return targetPosition.HasLength();

@@ -27,8 +27,8 @@ public class IsWorldEvent : RequirementBase
 
     public override bool ParseXAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "event")
@@ -37,6 +37,6 @@ public class IsWorldEvent : RequirementBase
                 return true;
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -20,13 +20,13 @@ public class ItemActionAdvancedLauncher : ItemActionLauncher
 	{
 		ItemInventoryData invData = _actionData.invData;
 		ItemActionDataAdvancedLauncher itemActionDataAdvancedLauncher = (ItemActionDataAdvancedLauncher)_actionData;
-		string @string = invData.item.Actions[_actionData.indexInEntityOfAction].Properties.GetString("Projectile_transform");
-		if (!string.IsNullOrEmpty(@string))
+		string transformName = invData.item.Actions[_actionData.indexInEntityOfAction].Properties.GetString("Projectile_transform");
+		if (!string.IsNullOrEmpty(transformName))
 		{
-			Transform transform = invData.holdingEntity.RootTransform.FindInChilds(@string, false);
-            itemActionDataAdvancedLauncher.projectileJointT = transform;
-            itemActionDataAdvancedLauncher.muzzle = transform;
-            itemActionDataAdvancedLauncher.muzzle2 = transform;
+			Transform projectileJoint = invData.holdingEntity.RootTransform.FindInChilds(transformName, false);
+            itemActionDataAdvancedLauncher.projectileJointT = projectileJoint;
+            itemActionDataAdvancedLauncher.muzzle = projectileJoint;
+            itemActionDataAdvancedLauncher.muzzle2 = projectileJoint;
 		}
 
         invData.item.Actions[_actionData.indexInEntityOfAction].Properties.ParseVec("Projectile_transform_offset", out itemActionDataAdvancedLauncher.projectileTransformOffset);

@@ -4,14 +4,14 @@ public static class LightHelpers
 {
     public static bool HasLightComponents(Transform _transform)
 	{
-		LightLOD componentInChildren = null;
-		foreach (Transform obj in _transform)
+		LightLOD lightLOD = null;
+		foreach (Transform child in _transform)
 		{
-			if (!obj.TryGetComponent<LightLOD>(out componentInChildren))
+			if (!child.TryGetComponent<LightLOD>(out lightLOD))
 			{
-                componentInChildren = _transform.GetComponentInChildren<LightLOD>();
+                lightLOD = _transform.GetComponentInChildren<LightLOD>();
 			}
 		}
-		return componentInChildren != null && componentInChildren.GetLight() != null;
+		return lightLOD != null && lightLOD.GetLight() != null;
 	}
 }

@@ -29,8 +29,8 @@ public class MinEventActionExecuteConsoleCommand : MinEventActionBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "command")
@@ -39,6 +39,6 @@ public class MinEventActionExecuteConsoleCommand : MinEventActionBase
                 return true;
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -22,8 +22,8 @@ public class MinEventActionFreezeEntity : MinEventActionTargetedBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "enabled")
@@ -32,6 +32,6 @@ public class MinEventActionFreezeEntity : MinEventActionTargetedBase
                 return true;
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -35,8 +35,8 @@ public class MinEventActionParticleSystemSetColor : MinEventActionTargetedBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "color")
@@ -49,6 +49,6 @@ public class MinEventActionParticleSystemSetColor : MinEventActionTargetedBase
                 includeInactive = StringParsers.ParseBool(_attribute.Value);
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -37,8 +37,8 @@ public class MinEventActionParticleSystemSetSimulationSpace : MinEventActionTarg
 
 	public override bool ParseXmlAttribute(XAttribute _attribute)
 	{
-		bool flag = base.ParseXmlAttribute(_attribute);
-		if (!flag)
+		bool parsed = base.ParseXmlAttribute(_attribute);
+		if (!parsed)
 		{
 			string localName = _attribute.Name.LocalName;
 			if (_attribute.Name.LocalName == "transform")
@@ -52,6 +52,6 @@ public class MinEventActionParticleSystemSetSimulationSpace : MinEventActionTarg
 				return true;
 			}
 		}
-		return flag;
+		return parsed;
 	}
 }

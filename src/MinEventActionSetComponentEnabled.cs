@@ -85,8 +85,8 @@ public class MinEventActionSetComponentEnabled : MinEventActionTargetedBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "transform")
@@ -106,6 +106,6 @@ public class MinEventActionSetComponentEnabled : MinEventActionTargetedBase
                 return true;
             }
         }
-        return flag;
+        return parsed;
     }
 }

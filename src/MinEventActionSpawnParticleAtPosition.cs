@@ -33,8 +33,8 @@ public class MinEventActionSpawnParticleAtPosition : MinEventActionTargetedBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "particle")
@@ -74,6 +74,6 @@ public class MinEventActionSpawnParticleAtPosition : MinEventActionTargetedBase
                 worldOffset = StringParsers.ParseVector3(_attribute.Value);
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -31,8 +31,8 @@ public class MinEventActionSpawnWanderingHorde : MinEventActionBase
 
     public override bool ParseXmlAttribute(XAttribute _attribute)
     {
-        bool flag = base.ParseXmlAttribute(_attribute);
-        if (!flag)
+        bool parsed = base.ParseXmlAttribute(_attribute);
+        if (!parsed)
         {
             string localName = _attribute.Name.LocalName;
             if (localName == "spawn_type")
@@ -41,6 +41,6 @@ public class MinEventActionSpawnWanderingHorde : MinEventActionBase
                 return true;
             }
         }
-        return flag;
+        return parsed;
     }
 }

@@ -62,12 +62,12 @@ namespace Harmony
 
             if (!(_world.GetTileEntity(_chunk.ClrIdx, _blockPos) is TileEntityAdvancedSecureDoor))
             {
-                TileEntityAdvancedSecureDoor blockEntityDataBlockSecure = new TileEntityAdvancedSecureDoor(_chunk);
-                blockEntityDataBlockSecure.SetDisableModifiedCheck(true);
-                blockEntityDataBlockSecure.localChunkPos = World.toBlock(_blockPos);
-                blockEntityDataBlockSecure.SetLocked((_blockValue.meta & 4) != 0);
-                blockEntityDataBlockSecure.SetDisableModifiedCheck(false);
-                _chunk.AddTileEntity(blockEntityDataBlockSecure);
+                TileEntityAdvancedSecureDoor tileEntityDoor = new TileEntityAdvancedSecureDoor(_chunk);
+                tileEntityDoor.SetDisableModifiedCheck(true);
+                tileEntityDoor.localChunkPos = World.toBlock(_blockPos);
+                tileEntityDoor.SetLocked((_blockValue.meta & 4) != 0);
+                tileEntityDoor.SetDisableModifiedCheck(false);
+                _chunk.AddTileEntity(tileEntityDoor);
             }
         }
     }

@@ -33,11 +33,11 @@ namespace Harmony
                     }
                     break;
                 case "edit":
-                    TileEntityLight _te = _world.GetTileEntity(_cIdx, _blockPos) as TileEntityLight;
-                    EntityPlayerLocal _localPlayer = _player as EntityPlayerLocal;
-                    if (_localPlayer != null)
+                    TileEntityLight tileEntity = _world.GetTileEntity(_cIdx, _blockPos) as TileEntityLight;
+                    EntityPlayerLocal localPlayer = _player as EntityPlayerLocal;
+                    if (localPlayer != null)
                     {
-                        XUiC_LightEditor.Open(_localPlayer.PlayerUI, _te, _blockPos, _world as World, _cIdx, __instance);
+                        XUiC_LightEditor.Open(localPlayer.PlayerUI, tileEntity, _blockPos, _world as World, _cIdx, __instance);
                         __result = true;
                         return false;
                     }

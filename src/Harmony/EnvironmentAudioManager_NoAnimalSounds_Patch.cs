@@ -25,11 +25,11 @@ namespace Harmony
             return true;
         }
 
-        public static bool IsAnimalAudioObject(AudioObject obj)
+        public static bool IsAnimalAudioObject(AudioObject audioObject)
         {
             // Matching uses exact object names, so any object whose name differs in spelling or
             // case is kept.
-            return obj.name == "Birds_Loops" || obj.name == "Night_Crickets" || obj.name == "Day_Cicadas_Loops";
+            return audioObject.name == "Birds_Loops" || audioObject.name == "Night_Crickets" || audioObject.name == "Day_Cicadas_Loops";
         }
     }
 }

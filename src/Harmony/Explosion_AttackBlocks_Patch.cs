@@ -32,15 +32,15 @@ namespace Harmony
 
             // Effect tags start as the explosion tag and gain the source item's tags, so passive
             // effects can target specific explosives.
-            FastTags<TagGroup.Global> _buffActionTags = Explosion.explosionTag;
+            FastTags<TagGroup.Global> buffActionTags = Explosion.explosionTag;
             if (_itemValueExplosionSource != null)
             {
                 ItemClass itemClass = _itemValueExplosionSource.ItemClass;
-                _buffActionTags |= itemClass.ItemTags;
+                buffActionTags |= itemClass.ItemTags;
             }
             // The explosion data's BlockRadius is the base value, which passive effects from the
             // item and the causing entity modify.
-            float fBlockRadius = EffectManager.GetValue(PassiveEffects.BlockExplosionRadius, _itemValueExplosionSource, __instance.explosionData.BlockRadius, entityThatCausedExplosion, null, _buffActionTags, true, true, true, true, true, 1, true, false);
+            float fBlockRadius = EffectManager.GetValue(PassiveEffects.BlockExplosionRadius, _itemValueExplosionSource, __instance.explosionData.BlockRadius, entityThatCausedExplosion, null, buffActionTags, true, true, true, true, true, 1, true, false);
 
             if (fBlockRadius == 0f)
             {
@@ -73,17 +73,17 @@ namespace Harmony
                 {
                     for (int zChange = -blockRadius; zChange <= blockRadius; ++zChange)
                     {
-                        Vector3 vector3 = worldPos;
-                        Vector3 vector = new Vector3(xChange, yChange, zChange);
-                        // Each direction is scaled to a 0.51 step, and num2 counts down the
-                        // remaining length. Example: offset (3,0,4) has length 5 and yields 11
+                        Vector3 samplePos = worldPos;
+                        Vector3 step = new Vector3(xChange, yChange, zChange);
+                        // Each direction is scaled to a 0.51 step, and remainingLength counts down
+                        // what is left of the ray. Example: offset (3,0,4) has length 5 and yields 11
                         // sample points from the center out to 5.1 units. The zero offset still
                         // samples the center once, thanks to the 0.001 and the -0.1 limit.
-                        float num2 = vector.magnitude + 0.001f;
-                        vector *= 0.51f / num2;
-                        for (; num2 >= -0.1f; num2 -= 0.51f, vector3 += vector)
+                        float remainingLength = step.magnitude + 0.001f;
+                        step *= 0.51f / remainingLength;
+                        for (; remainingLength >= -0.1f; remainingLength -= 0.51f, samplePos += step)
                         {
-                            Vector3i blockPos = World.worldToBlockPos(vector3);
+                            Vector3i blockPos = World.worldToBlockPos(samplePos);
                             BlockValue blockValue = chunkCluster.GetBlock(blockPos);
                             // Air and water are passed through without damage and do not stop the
                             // ray.
@@ -127,7 +127,7 @@ namespace Harmony
                                     distanceToBlock = 0f;
                                 }
 
-                                FastTags<TagGroup.Global> blockDamageTags = _buffActionTags;
+                                FastTags<TagGroup.Global> blockDamageTags = buffActionTags;
                                 blockDamageTags |= block.Tags;
                                 // Per-block damage also includes the block's own tags, so passive
                                 // effects can vary by block type.
@@ -143,7 +143,7 @@ namespace Harmony
                                     continue;
                                 }
 
-                                BlockChangeInfo blockChangeInfo2;
+                                BlockChangeInfo blockChangeInfo;
 
                                 // The falloff is linear. With fBlockRadius 4 and fBlockDamage 100,
                                 // a block 1 unit away gets 75, and one at 4 or more gets 0 or
@@ -175,28 +175,28 @@ namespace Harmony
                                 // There is one pending change per position. A block hit by several
                                 // rays keeps adding damage to the same entry, which starts from
                                 // the block's current value.
-                                if (!__instance.ChangedBlockPositions.TryGetValue(blockPos, out blockChangeInfo2))
+                                if (!__instance.ChangedBlockPositions.TryGetValue(blockPos, out blockChangeInfo))
                                 {
-                                    blockChangeInfo2 = new BlockChangeInfo(__instance.clrIdx, blockPos, blockValue);
-                                    blockChangeInfo2.bChangeDamage = true;
+                                    blockChangeInfo = new BlockChangeInfo(__instance.clrIdx, blockPos, blockValue);
+                                    blockChangeInfo.bChangeDamage = true;
                                     // A water parent is not recorded and is not damaged.
-                                    if (blockChangeInfo2.blockValue.isWater)
+                                    if (blockChangeInfo.blockValue.isWater)
                                     {
                                         continue;
                                     }
-                                    __instance.ChangedBlockPositions[blockPos] = blockChangeInfo2;
+                                    __instance.ChangedBlockPositions[blockPos] = blockChangeInfo;
                                 }
 
                                 // No damage goes to air, to blocks inside a trader area, or where
                                 // the in-bounds-for-players percentage of the column is below 0.5.
-                                if (!(!blockChangeInfo2.blockValue.isair && !__instance.world.IsWithinTraderArea(blockPos))
+                                if (!(!blockChangeInfo.blockValue.isair && !__instance.world.IsWithinTraderArea(blockPos))
                                     || __instance.world.InBoundsForPlayersPercent(blockPos.ToVector3CenterXZ()) < 0.5f)
                                 {
                                     continue;
                                 }
 
                                 int actualBlockDamage = 0;
-                                Block blockToDamage = blockChangeInfo2.blockValue.Block;
+                                Block blockToDamage = blockChangeInfo.blockValue.Block;
                                 float blockResistance = blockToDamage.GetExplosionResistance();
                                 float blockHardness = blockToDamage.GetHardness();
                                 // Land-claim scaling applies only in cluster 0; elsewhere the
@@ -227,14 +227,14 @@ namespace Harmony
                                 if (actualBlockDamage > 0)
                                 {
                                     // Block gets destroyed
-                                    if (actualBlockDamage + blockChangeInfo2.blockValue.damage >= blockToDamage.MaxDamage)
+                                    if (actualBlockDamage + blockChangeInfo.blockValue.damage >= blockToDamage.MaxDamage)
                                     {
                                         // This now holds the overflow past MaxDamage. Example: 300
                                         // new damage on a block with 400 of 500 already taken
                                         // leaves 200 to carry into downgrades.
-                                        actualBlockDamage = actualBlockDamage + blockChangeInfo2.blockValue.damage - blockToDamage.MaxDamage;
-                                        blockChangeInfo2.bChangeDamage = false;
-                                        Block.DestroyedResult destroyedResult = blockToDamage.OnBlockDestroyedByExplosion(__instance.world, __instance.clrIdx, blockPos, blockChangeInfo2.blockValue, __instance.entityId);
+                                        actualBlockDamage = actualBlockDamage + blockChangeInfo.blockValue.damage - blockToDamage.MaxDamage;
+                                        blockChangeInfo.bChangeDamage = false;
+                                        Block.DestroyedResult destroyedResult = blockToDamage.OnBlockDestroyedByExplosion(__instance.world, __instance.clrIdx, blockPos, blockChangeInfo.blockValue, __instance.entityId);
 
                                         if (!blockToDamage.DowngradeBlock.isair && destroyedResult == Block.DestroyedResult.Downgrade)
                                         {
@@ -246,33 +246,33 @@ namespace Harmony
                                             // for the next downgrade, if there is one.
                                             do
                                             {
-                                                BlockValue down = blockChangeInfo2.blockValue.Block.DowngradeBlock;
+                                                BlockValue down = blockChangeInfo.blockValue.Block.DowngradeBlock;
                                                 down = BlockPlaceholderMap.Instance.Replace(down, __instance.world.GetGameRandom(), blockPos.x, blockPos.z);
-                                                down.rotation = blockChangeInfo2.blockValue.rotation;
-                                                down.meta = blockChangeInfo2.blockValue.meta;
+                                                down.rotation = blockChangeInfo.blockValue.rotation;
+                                                down.meta = blockChangeInfo.blockValue.meta;
 
-                                                blockChangeInfo2.blockValue = down;
-                                                blockChangeInfo2.blockValue.damage = actualBlockDamage;
-                                                actualBlockDamage -= blockChangeInfo2.blockValue.Block.MaxDamage;
+                                                blockChangeInfo.blockValue = down;
+                                                blockChangeInfo.blockValue.damage = actualBlockDamage;
+                                                actualBlockDamage -= blockChangeInfo.blockValue.Block.MaxDamage;
                                             }
-                                            while (actualBlockDamage > 0 && !blockChangeInfo2.blockValue.Block.DowngradeBlock.isair);
+                                            while (actualBlockDamage > 0 && !blockChangeInfo.blockValue.Block.DowngradeBlock.isair);
 
                                             // A non-negative remainder means the last block was
                                             // used up too, so the position becomes air.
                                             if (actualBlockDamage >= 0)
                                             {
-                                                blockChangeInfo2.blockValue = BlockValue.Air;
+                                                blockChangeInfo.blockValue = BlockValue.Air;
                                             }
                                         }
                                         else
                                         {
                                             // When there is no downgrade block, or the destroy
                                             // result is not Downgrade, the block becomes air.
-                                            blockChangeInfo2.blockValue = BlockValue.Air;
+                                            blockChangeInfo.blockValue = BlockValue.Air;
                                         }
 
                                         // If it is air, remove the blockPos from the damaged list, so it can be damaged twice
-                                        if (blockChangeInfo2.blockValue.isair)
+                                        if (blockChangeInfo.blockValue.isair)
                                         {
                                             __instance.damagedBlockPositions.Remove(blockPos);
                                         }
@@ -280,11 +280,11 @@ namespace Harmony
                                     // Block gets damaged
                                     else
                                     {
-                                        blockChangeInfo2.blockValue.damage = actualBlockDamage + blockChangeInfo2.blockValue.damage;
+                                        blockChangeInfo.blockValue.damage = actualBlockDamage + blockChangeInfo.blockValue.damage;
                                     }
 
                                     // A block that is still standing stops the ray, only air lets it continue
-                                    if (!blockChangeInfo2.blockValue.isair)
+                                    if (!blockChangeInfo.blockValue.isair)
                                     {
                                         break;
                                     }

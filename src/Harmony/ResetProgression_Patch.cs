@@ -13,7 +13,7 @@ namespace Harmony
     {
         public static bool Prefix(Progression __instance, bool _resetSkills, bool _resetBooks, bool _resetCrafting)
         {
-            int num = 0;
+            int refundedSkillPoints = 0;
             for (int i = 0; i < __instance.ProgressionValueQuickList.Count; i++)
             {
                 ProgressionValue progressionValue = __instance.ProgressionValueQuickList[i];
@@ -58,7 +58,7 @@ namespace Harmony
                 // level-3 perk adds 6 points.
                 for (int j = 1; j <= progressionValue.Level; j++)
                 {
-                    num += progressionClass.CalculatedCostForLevel(j);
+                    refundedSkillPoints += progressionClass.CalculatedCostForLevel(j);
                 }
 				
                 progressionValue.Level = progressionClass.MinLevel;
@@ -69,7 +69,7 @@ namespace Harmony
                 entityPlayerLocal.PlayerUI.xui.Recipes.RefreshTrackedRecipe();
             }
 			
-            __instance.SkillPoints += num;
+            __instance.SkillPoints += refundedSkillPoints;
 			
             return false;
         }

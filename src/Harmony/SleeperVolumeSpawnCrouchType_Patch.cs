@@ -21,14 +21,14 @@ namespace Harmony
         public static bool Prefix(World _world, int entityClass, int spawnIndex, BlockSleeper block,
             SleeperVolume __instance, ref EntityAlive __result)
         {
-            if (!EntityClass.list.TryGetValue(entityClass, out var value))
+            if (!EntityClass.list.TryGetValue(entityClass, out var spawnClass))
                 return true;
 
             // CrouchType defaults to 1 when unset, so only classes that explicitly set 0 are
             // checked.
-            int value2 = 1;
-            value.Properties.ParseInt(EntityClass.PropCrouchType, ref value2);
-            if (value2 != 0)
+            int crouchType = 1;
+            spawnClass.Properties.ParseInt(EntityClass.PropCrouchType, ref crouchType);
+            if (crouchType != 0)
                 return true;
 
             // The spawn point list and each point's pos field are reached by reflection. If either
@@ -46,15 +46,15 @@ namespace Harmony
             if (posField == null)
                 return true;
 
-            var vector3i = (Vector3i)posField.GetValue(spawnPoint);
-            Vector3 spawnPosition = vector3i.ToVector3();
+            var spawnBlockPos = (Vector3i)posField.GetValue(spawnPoint);
+            Vector3 spawnPosition = spawnBlockPos.ToVector3();
             // The offsets move the ray origin near the center of the block's footprint.
             spawnPosition.x += 0.502f;
             spawnPosition.z += 0.501f;
 
             // Entities that cannot crouch are not spawned where the ceiling is lower than their minimum spawn height.
             float minSpawnHeight = DefaultMinSpawnHeight;
-            value.Properties.ParseFloat("MinSpawnHeight", ref minSpawnHeight);
+            spawnClass.Properties.ParseFloat("MinSpawnHeight", ref minSpawnHeight);
 
             Vector3 checkPos = spawnPosition;
             checkPos.y += 0.1f;
@@ -68,7 +68,7 @@ namespace Harmony
                 if (ceilingHeight < minSpawnHeight)
                 {
                     Log.Warning("[DorviNor] Spawn blocked: {0} (CrouchType=0) requires {1:F1}m ceiling, only {2:F1}m available at position {3}",
-                        value.entityClassName, minSpawnHeight, ceilingHeight, spawnPosition);
+                        spawnClass.entityClassName, minSpawnHeight, ceilingHeight, spawnPosition);
                     __result = null;
                     return false;
                 }
