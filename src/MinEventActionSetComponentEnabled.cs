@@ -37,8 +37,6 @@ public class MinEventActionSetComponentEnabled : MinEventActionTargetedBase
 			{
 				transformByName = GameUtils.FindDeepChild(holdingTransform, transform);
 			}
-            holdingTransform = null;
-            transformName = null;
         }
 
         if (transformByName == null)
@@ -96,7 +94,7 @@ public class MinEventActionSetComponentEnabled : MinEventActionTargetedBase
 
             if (localName == "component")
             {
-                componentType = ReflectionHelpers.GetTypeWithPrefix("UnityEngine.", "" + _attribute.Value + ",UnityEngine");
+                componentType = ReflectionHelpers.GetTypeWithPrefix("UnityEngine.", _attribute.Value + ",UnityEngine");
                 return true;
             }
 

@@ -34,7 +34,7 @@ namespace Harmony
             string customInputDisplay = stringBuilder.ToString();
 
             // The item required to pick the lock
-            __instance.Properties.ParseString("LockPickItem", out var lockpickItem);
+            __instance.Properties.ParseString(BlockProps.LockPickItem, out var lockpickItem);
 
             if (!tileEntitySecureLockable.IsLocked())
             {
@@ -108,7 +108,7 @@ namespace Harmony
             properties.ParseFloat(BlockProps.TakeItemOverrideChance, out float takeItemOverrideChance, 1.0f);
 
             // Pick command Properties
-            properties.ParseString("LockPickItem", out string lockPickItem, string.Empty);
+            properties.ParseString(BlockProps.LockPickItem, out string lockPickItem, string.Empty);
             properties.ParseFloat("LockPickTime", out float lockPickTime, 15.0f);
             properties.ParseFloat("LockPickBreakChance", out float lockPickBreakChance, 0.4f);
             properties.ParseString("LockPickSuccessEvent", out string lockPickSuccessEvent, string.Empty);

@@ -20,11 +20,11 @@ namespace Harmony
 			__instance.Properties.ParseBool(BlockProps.TakeLandClaimRequired, out var takeNeedsLandClaimAccess);
 
 			var landClaimed = _world.IsMyLandProtectedBlock(_blockPos, _world.GetGameManager().GetPersistentLocalPlayer());
-			var forcedLocked = false | takeDelay > 0 && takeNeedsLandClaimAccess && landClaimed;
+			var takeOnOwnClaim = takeDelay > 0 && takeNeedsLandClaimAccess && landClaimed;
 
 			// Example: delay 2 with no claim needed enables it. Delay 2 with a claim needed
 			// enables it only when the block is on the player's own claim.
-			__result[2].enabled = takeDelay > 0 && !takeNeedsLandClaimAccess || forcedLocked;
+			__result[2].enabled = takeDelay > 0 && !takeNeedsLandClaimAccess || takeOnOwnClaim;
 		}
 	}
 }

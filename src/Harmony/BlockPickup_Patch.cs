@@ -66,7 +66,7 @@ namespace Harmony
 
             __result = __instance.cmds;  // Mod Developer: Keep this
             bool isLandClaimed = _world.IsMyLandProtectedBlock(_blockPos, _world.GetGameManager().GetPersistentLocalPlayer());
-            __result[0].enabled = !__result[2].enabled;  // Cheat Solution A
+            __result[0].enabled = !__result[2].enabled;
             __result[1].enabled = (takeDelay > 0f && !isLandClaimRequired) || (takeDelay > 0f && isLandClaimRequired && isLandClaimed);       // Normal PickUp, takeDelay 0 to allow "custom" command ("take") and toolbactivated valid
         }
     }

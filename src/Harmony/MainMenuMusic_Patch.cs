@@ -30,7 +30,7 @@ namespace Harmony
             UnityEngine.AudioClip audioClip = await AudioHelpers.LoadClipAsync(randomMusicFile, AudioHelpers.GetAudioType(randomMusicFile));
             if (audioClip == null)
             {
-                Log.Error($"Failed to load music file '{randomMusicFile}" + "' falling back to default menu music!");
+                Log.Error($"Failed to load music file '{randomMusicFile}' falling back to default menu music!");
                 return;
             }
 
